@@ -1,18 +1,9 @@
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
 using GALREVAN.FileManagementService.Client.Configs;
-using GALREVAN.FileManagementService.Client.Services.Interfaces;
-using GALREVAN.FileManagementService.Client.Services.Proxy;
-using GALREVAN.FileManagementService.Entities.Folders;
-using GALREVAN.FileManagementService.Entities.Interfaces;
-using GALREVAN.FileManagementService.Entities.Requests.Folders;
-using GALREVAN.FileManagementService.Models.Folders;
-using GALREVAN.FileManagementService.Models.Interfaces;
 using GALREVAN.Framework.Configuration;
 using GALREVAN.Framework.Entities;
-using GALREVAN.Framework.Models;
 using GALREVAN.Framework.ServiceClient;
-using GALREVAN.SearchService.Entities.Documents;
 using System.Net.Http.Headers;
 
 namespace GALREVAN.FileManagementService.Client
