@@ -25,16 +25,14 @@ namespace FileManagementService.StandIn
                 stores.GetOrAdd(request.Headers["X-ApplicationId"].FirstOrDefault() ?? applicationId ?? "", _ => new AppStore());
 
             // Files ---------------------------------------------------------------------------
-            app.MapPost("/v1/files", async (HttpRequest request) =>
+            // A single, many-file or image upload answers with the first file it stored.
+            async Task<IResult> UploadFile(HttpRequest request)
             {
                 var saved = await Upload(Store(request), request, "file", folder);
                 return Results.Json(new ResponseObject<FileResponseModel> { Data = saved.FirstOrDefault()?.ToModel(request, false) });
-            });
-            app.MapPost("/v1/upload/image", async (HttpRequest request) =>
-            {
-                var saved = await Upload(Store(request), request, "file", folder);
-                return Results.Json(new ResponseObject<FileResponseModel> { Data = saved.FirstOrDefault()?.ToModel(request, false) });
-            });
+            }
+            app.MapPost("/v1/files", UploadFile);
+            app.MapPost("/v1/upload/image", UploadFile);
             app.MapPost("/v1/files/multiple", async (HttpRequest request) =>
             {
                 var saved = await Upload(Store(request), request, "files", folder);
