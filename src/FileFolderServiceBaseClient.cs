@@ -30,9 +30,10 @@ namespace GALREVAN.FileManagementService.Client
             this.Client.DefaultRequestHeaders.Remove("X-ApplicationId");
             this.Client.DefaultRequestHeaders.Add("X-ApplicationId", applicationId.ToString());
 
-            // Authorization is cleared first so a key from a previous application never carries
-            // over; only one scheme is added, in the order API key, basic, public key.
+            // Authorization and X-PublicKey are cleared first so a key from a previous application
+            // never carries over; only one scheme is added, in the order API key, basic, public key.
             this.Client.DefaultRequestHeaders.Remove("Authorization");
+            this.Client.DefaultRequestHeaders.Remove("X-PublicKey");
             if (!string.IsNullOrEmpty(settings.APIKey))
             {
                 this.Client.DefaultRequestHeaders.Add("Authorization", "APIKey " + settings.APIKey);
@@ -49,9 +50,6 @@ namespace GALREVAN.FileManagementService.Client
 
             if (!string.IsNullOrEmpty(settings.PublicKey))
             {
-                // X-PublicKey is removed only on this path, so a value set for an earlier
-                // application stays when a later one uses an API or basic key.
-                this.Client.DefaultRequestHeaders.Remove("X-PublicKey");
                 this.Client.DefaultRequestHeaders.Add("X-PublicKey", settings.PublicKey);
 
                 this.Client.DefaultRequestHeaders.Add("Authorization", "Bearer " + settings.PublicKey);

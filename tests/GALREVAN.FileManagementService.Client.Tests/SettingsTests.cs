@@ -45,11 +45,12 @@ namespace GALREVAN.FileManagementService.Client.Tests
                 [$"{publicKey}:ServiceBaseUrl"] = _standIn.BaseUrl, [$"{publicKey}:PublicKey"] = "p3"
             }).GetRequiredService<ISearchManagementClient>();
 
-            foreach (var application in new[] { api, basic, publicKey })
+            // The public-key application goes first: its X-PublicKey must not reach the others.
+            foreach (var application in new[] { publicKey, api, basic })
                 await search.FindAsync(application, Guid.NewGuid());
 
-            Assert.Equal("APIKey k1", _standIn.RequestsOf(api).Single().Authorization);
-            Assert.Equal("Basic b2", _standIn.RequestsOf(basic).Single().Authorization);
+            Assert.Equal(("APIKey k1", null), (_standIn.RequestsOf(api).Single().Authorization, _standIn.RequestsOf(api).Single().PublicKey));
+            Assert.Equal(("Basic b2", null), (_standIn.RequestsOf(basic).Single().Authorization, _standIn.RequestsOf(basic).Single().PublicKey));
             Assert.Equal(("Bearer p3", "p3"), (_standIn.RequestsOf(publicKey).Single().Authorization, _standIn.RequestsOf(publicKey).Single().PublicKey));
         }
 
