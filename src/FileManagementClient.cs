@@ -195,6 +195,9 @@ namespace GALREVAN.FileManagementService.Client
             BuildHttpClient(applicationId);
 
             var httpClientResponse = await this.Client.GetAsync(url);
+            // A missing or refused file gives null, never the error body as its content.
+            if (!httpClientResponse.IsSuccessStatusCode)
+                return null;
             var responseContent = httpClientResponse.Content.ReadAsStreamAsync();
             return await responseContent;
         }

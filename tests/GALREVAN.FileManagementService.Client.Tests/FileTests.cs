@@ -135,6 +135,7 @@ namespace GALREVAN.FileManagementService.Client.Tests
             using var plain = new HttpClient();
             Assert.Equal(Bytes("downloaded bytes"), await plain.GetByteArrayAsync(link));
             Assert.Equal(Bytes("downloaded bytes"), await ReadAll(await _files.DownloadFileById(_app, file.Id)));
+            Assert.Null(await _files.DownloadFileById(_app, Guid.NewGuid()));
         }
 
         [Fact]
