@@ -64,8 +64,8 @@ namespace GALREVAN.FileManagementService.Client
         /// </summary>
         public virtual async Task<Response> GetAllAsync(Guid applicationId, NodeQueryModel queryModel, FileManagementServiceSettings fileManagementServiceSettings)
         {
-            // This JSON, with nulls left out, is never sent. The GET request carries none of the
-            // query model's filters.
+            // The JSON, with nulls left out, gives the set filters and paging, which go in the
+            // query string one parameter a property.
             var json = JsonConvert.SerializeObject(queryModel, Newtonsoft.Json.Formatting.None,
             new JsonSerializerSettings
             {
@@ -73,6 +73,7 @@ namespace GALREVAN.FileManagementService.Client
             });
 
             var url = BuildBaseServiceUrl(applicationId);
+            url = url + "?" + string.Join("&", Newtonsoft.Json.Linq.JObject.Parse(json).Properties().Select(p => p.Name + "=" + Uri.EscapeDataString(p.Value.ToString())));
 
             // Sets up the shared Client for this application, so it must run before Client is
             // used.
@@ -80,8 +81,8 @@ namespace GALREVAN.FileManagementService.Client
 
             var response = await Client.GetAsync(url);
             var content = await response.Content.ReadAsStringAsync();
-            // Parsed as a single-object response and returned through the Response base type.
-            Response result = JsonConvert.DeserializeObject<ResponseObject<NodeFullResponseModel>>(content);
+            // The collection answers with a page of nodes, returned through the Response base type.
+            Response result = JsonConvert.DeserializeObject<ResponsePagination<NodeFullResponseModel>>(content);
 
             return result;
         }

@@ -92,22 +92,9 @@ namespace FileManagementService.StandIn
                     : NotFound("file", id));
 
             // Nodes ---------------------------------------------------------------------------
-            app.MapGet("/v{version:int}/nodes", (HttpRequest request, Guid? relatedObjectId, int page = 1, int pageSize = 0) =>
-            {
-                var nodes = Store(request).Nodes;
-                if (relatedObjectId != null)
-                {
-                    var related = nodes.Values.Where(n => n.RelatedObjectId == relatedObjectId).OrderBy(n => n.Name).Select(n => Full(nodes, n));
-                    return Results.Json(new ResponsePagination<NodeFullResponseModel> { Data = Page(related, page, pageSize) });
-                }
-                var root = new NodeFullResponseModel
-                {
-                    Id = Guid.Empty,
-                    Name = "root",
-                    Children = nodes.Values.Where(n => n.ParentId == null).OrderBy(n => n.Name).Select(n => Full(nodes, n)).ToList()
-                };
-                return Results.Json(new ResponseObject<NodeFullResponseModel> { Data = root });
-            });
+            // The collection answers with a page of the nodes that match every filter given.
+            app.MapGet("/v{version:int}/nodes", (HttpRequest request, Guid? relatedObjectId, string name = null, Guid? parentId = null, int currentPage = 1, int pageSize = 0) =>
+                QueryNodes(Store(request).Nodes, new NodeQueryModel { Name = name, ParentId = parentId }, null, currentPage, pageSize, relatedObjectId));
             app.MapGet("/v{version:int}/nodes/{id:guid}", (HttpRequest request, Guid id) =>
             {
                 var nodes = Store(request).Nodes;
@@ -203,9 +190,10 @@ namespace FileManagementService.StandIn
             return saved;
         }
 
-        private static IResult QueryNodes(ConcurrentDictionary<Guid, NodeFullResponseModel> nodes, NodeQueryModel model, string type, int page, int size)
+        private static IResult QueryNodes(ConcurrentDictionary<Guid, NodeFullResponseModel> nodes, NodeQueryModel model, string type, int page, int size, Guid? relatedObjectId = null)
         {
             var found = nodes.Values
+                .Where(n => relatedObjectId == null || n.RelatedObjectId == relatedObjectId)
                 .Where(n => type == null || string.Equals(n.Type, type, StringComparison.OrdinalIgnoreCase))
                 .Where(n => model.Name == null || (n.Name ?? "").Contains(model.Name, StringComparison.OrdinalIgnoreCase))
                 .Where(n => model.ParentId == null || n.ParentId == model.ParentId)

@@ -47,11 +47,11 @@ namespace GALREVAN.FileManagementService.Client.Tests
             Assert.Equal((1, child.Id), (relatedFolders.TotalCount, relatedFolders.Items.Single().Id));
             Assert.Equal(child.Id, (await nodes.GetRelatedFolders(_app, related, settings)).Data.Items.Single().Id);
 
-            var root = ((ResponseObject<NodeFullResponseModel>)await nodes.GetAllAsync(_app, new NodeQueryModel())).Data;
-            Assert.Equal(parent.Id, root.Children.Single().Id);
-            Assert.Equal("gamma", root.Children.Single().Children.Single().Name);
-            var again = (ResponseObject<NodeFullResponseModel>)await folders.GetAllAsync(_app, new NodeQueryModel(), settings);
-            Assert.Equal(parent.Id, again.Data.Children.Single().Id);
+            // The query model's filters reach the service, and its page comes back.
+            var below = ((ResponsePagination<NodeFullResponseModel>)await nodes.GetAllAsync(_app, new NodeQueryModel { CurrentPage = 1, PageSize = 10, ParentId = parent.Id })).Data;
+            Assert.Equal((1, "gamma"), (below.TotalCount, below.Items.Single().Name));
+            var named = (ResponsePagination<NodeFullResponseModel>)await folders.GetAllAsync(_app, new NodeQueryModel { Name = "renamed" }, settings);
+            Assert.Equal(parent.Id, named.Data.Items.Single().Id);
         }
 
         [Fact]
