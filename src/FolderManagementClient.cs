@@ -69,6 +69,8 @@ namespace GALREVAN.FileManagementService.Client
             });
 
             var getUrl = BuildBaseServiceUrl(applicationId);
+            // The set filters go in the query string, one parameter a property.
+            getUrl += "?" + string.Join("&", Newtonsoft.Json.Linq.JObject.Parse(jsonFilters).Properties().Select(p => p.Name + "=" + Uri.EscapeDataString(p.Value.ToString())));
 
             // Prepares this.Client for this application before the request. The next line uses
             // this.Client, so this call must come first.
@@ -77,7 +79,7 @@ namespace GALREVAN.FileManagementService.Client
 
             // The body is deserialized whatever the status code is, so error bodies land in the
             // same model. An empty body gives null, which is returned as is.
-            var deserializeObject = JsonConvert.DeserializeObject<ResponseObject<VirtualFolderResponseModel>>(await response.Content.ReadAsStringAsync());
+            var deserializeObject = JsonConvert.DeserializeObject<ResponsePagination<VirtualFolderResponseModel>>(await response.Content.ReadAsStringAsync());
 
             return deserializeObject;
         }
