@@ -140,8 +140,8 @@ namespace GALREVAN.FileManagementService.Client
             var content = new StringContent(JsonConvert.SerializeObject(node), Encoding.UTF8, "application/json");
 
             var response = await Client.PostAsync(url, content);
-            var stream = await response.Content.ReadAsStringAsync();
-            var result = JsonConvert.DeserializeObject<ResponseObject<NodeFullResponseModel>>(stream);
+            var responseContent = await response.Content.ReadAsStringAsync();
+            var result = JsonConvert.DeserializeObject<ResponseObject<NodeFullResponseModel>>(responseContent);
 
             return result;
         }
@@ -160,8 +160,8 @@ namespace GALREVAN.FileManagementService.Client
             var content = new StringContent(JsonConvert.SerializeObject(folder), Encoding.UTF8, "application/json");
 
             var response = await Client.PutAsync(url, content);
-            var stream = await response.Content.ReadAsStringAsync();
-            var result = JsonConvert.DeserializeObject<ResponseObject<NodeFullResponseModel>>(stream);
+            var responseContent = await response.Content.ReadAsStringAsync();
+            var result = JsonConvert.DeserializeObject<ResponseObject<NodeFullResponseModel>>(responseContent);
 
             return result;
         }
@@ -180,8 +180,8 @@ namespace GALREVAN.FileManagementService.Client
             var content = new StringContent(JsonConvert.SerializeObject(folder), Encoding.UTF8, "application/json");
 
             var response = await Client.PatchAsync(url, content);
-            var stream = await response.Content.ReadAsStringAsync();
-            var result = JsonConvert.DeserializeObject<ResponseObject<NodeFullResponseModel>>(stream);
+            var responseContent = await response.Content.ReadAsStringAsync();
+            var result = JsonConvert.DeserializeObject<ResponseObject<NodeFullResponseModel>>(responseContent);
 
             return result;
         }

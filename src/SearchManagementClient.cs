@@ -34,8 +34,8 @@ namespace GALREVAN.FileManagementService.Client
             var content = new StringContent(JsonConvert.SerializeObject(model), Encoding.UTF8, "application/json");
 
             var response = await Client.PostAsync(url, content);
-            var stream = await response.Content.ReadAsStringAsync();
-            var result = JsonConvert.DeserializeObject<ResponsePagination<SearchDocument>>(stream);
+            var responseContent = await response.Content.ReadAsStringAsync();
+            var result = JsonConvert.DeserializeObject<ResponsePagination<SearchDocument>>(responseContent);
             if (result != null && result.Data != null)
             {
                 return result.Data;
