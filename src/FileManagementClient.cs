@@ -198,8 +198,7 @@ namespace GALREVAN.FileManagementService.Client
             // A missing or refused file gives null, never the error body as its content.
             if (!httpClientResponse.IsSuccessStatusCode)
                 return null;
-            var responseContent = httpClientResponse.Content.ReadAsStreamAsync();
-            return await responseContent;
+            return await httpClientResponse.Content.ReadAsStreamAsync();
         }
         /// <summary>
         /// PATCH sends the whole serialized model. Whether null properties clear values depends on
@@ -418,7 +417,7 @@ namespace GALREVAN.FileManagementService.Client
 
             if (model.FileName != null)
             {
-                multiContent.Add(new StringContent(model.FileName.ToString()), "fileName");
+                multiContent.Add(new StringContent(model.FileName), "fileName");
             }
 
             if (model.Code != null)
@@ -545,11 +544,10 @@ namespace GALREVAN.FileManagementService.Client
                     multiContent.Add(new StringContent(file.ObjectType.ToString()), "objectType");
                 }
 
-                // FileName is already a string, so ToString() returns it unchanged. A null
-                // FileName is skipped here, but it was still passed to the file part above.
+                // A null FileName is skipped here, but it was still passed to the file part above.
                 if (file.FileName != null)
                 {
-                    multiContent.Add(new StringContent(file.FileName.ToString()), "fileName");
+                    multiContent.Add(new StringContent(file.FileName), "fileName");
                 }
 
                 if (file.Code != null)

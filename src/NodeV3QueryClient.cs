@@ -80,8 +80,7 @@ namespace GALREVAN.FileManagementService.Client
         /// </summary>
         protected override string BuildBaseServiceUrl(Guid applicationId)
         {
-            var settings = GetFileSettings(applicationId);
-            return BuildUrl(applicationId, $"/v3/nodes-query");
+            return BuildUrl(applicationId, "/v3/nodes-query");
         }
     }
 }

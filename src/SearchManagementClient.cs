@@ -27,7 +27,7 @@ namespace GALREVAN.FileManagementService.Client
         /// </summary>
         public async Task<Pagination<SearchDocument>> FilterAsync(Guid applicationId, FileSearchQueryModel model)
         {
-            var url = BuildBaseServiceUrl(applicationId) + "" ;
+            var url = BuildBaseServiceUrl(applicationId);
 
             BuildHttpClient(applicationId);
 
