@@ -19,7 +19,7 @@ namespace GALREVAN.FileManagementService.Client
         Task<ResponseObject<NodeFullResponseModel>> UpdateAsync(Guid applicationId, Guid nodeId, UpdateNodeRequestModel request);
         Task<ResponseObject<NodeFullResponseModel>> PatchUpdateAsync(Guid applicationId, Guid nodeId, NodeBasePatchUpdateRequestModel folder);
         /// <summary>
-        /// In the implementation shown, the settings argument on these overloads does not change
+        /// In NodeManagementClient, the settings argument on these overloads does not change
         /// the endpoint used.
         /// </summary>
         Task<Response> GetAllAsync(Guid applicationId, NodeQueryModel queryModel, FileManagementServiceSettings fileManagementServiceSettings);
